@@ -21,9 +21,11 @@ namespace DradaRia.Tests
         public readonly List<ConnectionErrorSts> statuses = new List<ConnectionErrorSts>();
         public readonly List<TboxParameters> parameters = new List<TboxParameters>();
         public TboxStandIn.TboxStandIn box;
+        public Action handleCom;
 
         public Bench()
         {
+            handleCom = () => tBox.HandleCom();
             Directory.CreateDirectory(folder);
             PortA = Path.Combine(folder, "tbox0");
             PortB = Path.Combine(folder, "box1");
@@ -53,7 +55,7 @@ namespace DradaRia.Tests
         }
 
         /// <summary>
-        /// Polls TboxCom and, when there is one, the box, until done is true or 3 s pass.
+        /// Polls TboxCom (handleCom) and, when there is one, the box, until done is true or 3 s pass.
         /// </summary>
         public bool Until(Func<bool> done, bool boxAnswers = true)
         {
@@ -65,7 +67,7 @@ namespace DradaRia.Tests
                 {
                     return false;
                 }
-                tBox.HandleCom();
+                handleCom();
                 if (boxAnswers && (box != null))
                 {
                     box.Poll();

@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.IO.Ports;
 using System.Windows.Forms;
 using DradaRia;
 using Microsoft.Win32;
@@ -8,6 +9,68 @@ namespace BrasaLin
 {
     public partial class Form1 : Form
     {
+        private TboxCom tBox;
+        private bool refreshing;
+        private string portName;
+
+        public Form1(string portName)
+        {
+            InitializeComponent();
+            this.portName = portName;
+            tBox = new TboxCom(new SerialPort());
+            tBox.NewConnectionSts += tBox_NewConnectionSts;
+            tBox.NewParameters += tBox_NewParameters;
+            switch (tBox.OpenPort(portName, 115200))
+            {
+                case -1:
+                    ShowState("connection impossible");
+                    break;
+                case -2:
+                    ShowState("port name invalid");
+                    break;
+                default:
+                    ShowState("");
+                    break;
+            }
+            timer1.Start();
+        }
+
+        private void ShowState(string state)
+        {
+            Text = "BrasaLin " + portName + " " + state;
+        }
+
+        private void timer1_Tick(object sender, EventArgs e)
+        {
+            tBox.HandleCom();
+        }
+
+        private void tBox_NewConnectionSts(object sender, ConnectionErrorSts status)
+        {
+            ShowState(status.ToString());
+        }
+
+        /// <summary>
+        /// Mirrors the settings whose handlers test refreshing, so that nothing is sent back.
+        /// </summary>
+        private void tBox_NewParameters(object sender, TboxParameters parameter)
+        {
+            refreshing = true;
+            switch (parameter)
+            {
+                case TboxParameters.AutoTmCtrl:
+                    ckhAutoTmEnabled.Checked = (tBox.paramAutoTmCtrl == 1);
+                    break;
+                case TboxParameters.RadioChn:
+                    cmbRadioGroup.SelectedIndex = tBox.paramRadioChn;
+                    break;
+                case TboxParameters.RadioCtrl:
+                    chkRadioSwitchLocked.Checked = (tBox.paramRadioCtrl == 1);
+                    break;
+            }
+            refreshing = false;
+        }
+
         private void button1_Click(object sender, EventArgs e)
         {
             tBox.printLine(txtPrint.Text);
