@@ -653,10 +653,7 @@ namespace DradaRia
                                     break;
                                 case COM_PARAMID_TIME_PRECISION:
                                     paramTimePrecision = (byte)frame.Data[2];
-                                    // Both fields are taken from Data[2]. setTimePrecision sends
-                                    // the display precision in Data[3], but that byte is not read
-                                    // back here.
-                                    paramDispResultPrecision = (byte)frame.Data[2];
+                                    paramDispResultPrecision = (byte)frame.Data[3];
 
                                     NewParametersReceived(TboxParameters.TimePrecision);
                                     if (loadParamGroup != 0)
