@@ -246,8 +246,7 @@ namespace DradaRia
         {
             // Returns -2 on an empty name without touching the port. Otherwise the first attempt
             // opens, resets the Uart and queues a protocol version request; any exception closes
-            // the port and a bare second open is tried, which sends no version request, so
-            // connected stays false until a request is sent some other way.
+            // the port and a second attempt does the same.
             if (portName != "")
             {
                 // Use to remove the last char in "portCb.SelectedItem.toString()" (compatibility with) linux). on Ubuntu 15.04
@@ -295,6 +294,8 @@ namespace DradaRia
                 try
                 {
                     serialPort.Open();
+                    tBoxUart.Reset();
+                    ReadParameter(COM_PARAMID_ALVATEC_PROTOCOL_VERSION);
                     return 0;
                 }
                 catch
