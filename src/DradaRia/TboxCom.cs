@@ -525,7 +525,7 @@ namespace DradaRia
                                     // reports revision 0.
                                     if (comProtocolVersion > 1)
                                     {
-                                        comProtocolRevision = (byte)frame.Data[3];
+                                        comProtocolRevision = frame.Data[3];
                                     }
                                     else
                                     {
@@ -585,8 +585,8 @@ namespace DradaRia
                                         ReloadParameters(loadParamGroup);
                                     break;
                                 case COM_PARAMID_POWER_STATUS:
-                                    paramPwrSts = (byte)frame.Data[2];
-                                    paramPwrSoc = (byte)frame.Data[3];
+                                    paramPwrSts = frame.Data[2];
+                                    paramPwrSoc = frame.Data[3];
                                     // BitConverter uses the machine's byte order; the
                                     // little-endian layout matches how the setters below write
                                     // 16-bit values low byte first.
@@ -596,8 +596,8 @@ namespace DradaRia
                                     if (frame.Data[6] > 0x7f)
                                         paramPwrTemperature = (Int16)(frame.Data[6] - 0x100);   //using a two's complement for negative numbers
                                     else
-                                        paramPwrTemperature = (byte)frame.Data[6];
-                                    paramPwrBattVoltage = (byte)frame.Data[7];
+                                        paramPwrTemperature = frame.Data[6];
+                                    paramPwrBattVoltage = frame.Data[7];
 
                                     NewParametersReceived(TboxParameters.Power);
                                     break;
@@ -626,19 +626,19 @@ namespace DradaRia
                                     NewParametersReceived(TboxParameters.BuzzerCtrl);
                                     break;
                                 case COM_PARAMID_RADIO_GROUP:
-                                    paramRadioChn = (byte)frame.Data[2];
+                                    paramRadioChn = frame.Data[2];
 
                                     NewParametersReceived(TboxParameters.RadioChn);
 
                                     break;
                                 case COM_PARAMID_RADIO_CTRL:
-                                    paramRadioCtrl = (byte)frame.Data[2];
+                                    paramRadioCtrl = frame.Data[2];
 
                                     NewParametersReceived(TboxParameters.RadioCtrl);
                                     break;
                                 case COM_PARAMID_GPS_STATUS:
-                                    paramGpsStatus = (byte)frame.Data[2];
-                                    paramGpsSv = (byte)frame.Data[3];
+                                    paramGpsStatus = frame.Data[2];
+                                    paramGpsSv = frame.Data[3];
 
                                     NewParametersReceived(TboxParameters.GpsStatus);
                                     break;
@@ -653,15 +653,15 @@ namespace DradaRia
                                     NewParametersReceived(TboxParameters.TimeZone);
                                     break;
                                 case COM_PARAMID_TIME_PRECISION:
-                                    paramTimePrecision = (byte)frame.Data[2];
-                                    paramDispResultPrecision = (byte)frame.Data[3];
+                                    paramTimePrecision = frame.Data[2];
+                                    paramDispResultPrecision = frame.Data[3];
 
                                     NewParametersReceived(TboxParameters.TimePrecision);
                                     if (loadParamGroup != 0)
                                         ReloadParameters(loadParamGroup);
                                     break;
                                 case COM_PARAMID_SYNCHRO_REG_CTRL:
-                                    paramSynchroOutCtrl = (byte)frame.Data[2];
+                                    paramSynchroOutCtrl = frame.Data[2];
 
                                     NewParametersReceived(TboxParameters.SynchroOutCtrl);
 
@@ -682,13 +682,13 @@ namespace DradaRia
 
                                     for (i = 0; i < deviceInfo.tboxModel.radioInputsNumber; i++)
                                     {
-                                        paramRadioInputsLockTime[i] = (UInt16)BitConverter.ToUInt16(frame.Data, i * 2 + 2);
+                                        paramRadioInputsLockTime[i] = BitConverter.ToUInt16(frame.Data, i * 2 + 2);
                                     }
                                     NewParametersReceived(TboxParameters.RadioInputsLockTime);
                                     break;
                                 case COM_PARAMID_RADIO_INPUTS_CHN_MAPPING:
                                     paramRadioInputsChnMapping = new byte[8];
-                                    Array.Copy(frame.Data, 2, paramRadioInputsChnMapping, 0, (UInt16)deviceInfo.tboxModel.radioInputsNumber);
+                                    Array.Copy(frame.Data, 2, paramRadioInputsChnMapping, 0, deviceInfo.tboxModel.radioInputsNumber);
                                     NewParametersReceived(TboxParameters.RadioInputsChnMapping);
                                     break;
                                 case COM_PARAMID_RADIO_INPUTS_SN:
@@ -696,12 +696,12 @@ namespace DradaRia
 
                                     for (i = 0; i < deviceInfo.tboxModel.radioInputsNumber; i++)
                                     {
-                                        paramRadioInputsSn[i] = (UInt16)BitConverter.ToUInt16(frame.Data, i * 2 + 2);
+                                        paramRadioInputsSn[i] = BitConverter.ToUInt16(frame.Data, i * 2 + 2);
                                     }
                                     NewParametersReceived(TboxParameters.RadioInputsSn);
                                     break;
                                 case COM_PARAMID_RADIO_INPUTS_NB:
-                                    paramRadioMaxInputsNb = (byte)frame.Data[2];
+                                    paramRadioMaxInputsNb = frame.Data[2];
 
                                     NewParametersReceived(TboxParameters.RadioMaxInputsNb);
                                     break;
@@ -712,7 +712,7 @@ namespace DradaRia
                                     {
                                         if (i < deviceInfo.tboxModel.tboxInputsNumber)
                                         {
-                                            paramTboxInputsLockTime[i] = (UInt16)BitConverter.ToUInt16(frame.Data, i * 2 + 2);
+                                            paramTboxInputsLockTime[i] = BitConverter.ToUInt16(frame.Data, i * 2 + 2);
                                         }
                                         else
                                         {
@@ -723,13 +723,13 @@ namespace DradaRia
                                     break;
                                 case COM_PARAMID_TBOX_INPUTS_CHN_MAPPING:
                                     paramTboxInputsChnMapping = new byte[4];
-                                    Array.Copy(frame.Data, 2, paramTboxInputsChnMapping, 0, (UInt16)deviceInfo.tboxModel.tboxInputsNumber);
+                                    Array.Copy(frame.Data, 2, paramTboxInputsChnMapping, 0, deviceInfo.tboxModel.tboxInputsNumber);
                                     NewParametersReceived(TboxParameters.TboxInputsChnMapping);
                                     if (loadParamGroup != 0)
                                         ReloadParameters(loadParamGroup);
                                     break;
                                 case COM_PARAMID_INPUTS_MERGE:
-                                    paramInputsMerge = (byte)frame.Data[2];
+                                    paramInputsMerge = frame.Data[2];
 
                                     NewParametersReceived(TboxParameters.InputsMerge);
                                     break;
@@ -791,7 +791,7 @@ namespace DradaRia
                                     }
                                     break;
                                 case COM_PARAMID_DISPLAY_MODE:
-                                    paramDisplayMode = (byte)frame.Data[2];
+                                    paramDisplayMode = frame.Data[2];
 
                                     NewParametersReceived(TboxParameters.DisplayMode);
                                     break;
@@ -903,7 +903,7 @@ namespace DradaRia
             // the payload is always 16 bytes plus two header bytes.
             for (i = 0; (i < 16) && (i < passwordBytes.Length) && (passwordBytes[i] > 0); i++)
             {
-                frame.Data[i + 2] = (byte)passwordBytes[i];
+                frame.Data[i + 2] = passwordBytes[i];
             }
             for (j = i; j < 16; j++)
             {
@@ -932,7 +932,7 @@ namespace DradaRia
             // zero-padded.
             for (i = 0; (i < 16) && (i < nameBytes.Length) && (nameBytes[i] > 0); i++)
             {
-                frame.Data[i + 2] = (byte)nameBytes[i];
+                frame.Data[i + 2] = nameBytes[i];
             }
             for (j = i; j < 16; j++)
             {
@@ -1422,7 +1422,7 @@ namespace DradaRia
 
                 frame.Data[0] = COM_ALVATEC_MSGID_PRINT_TEXT;
 
-                frame.Data[1] = (byte)0x00;
+                frame.Data[1] = 0x00;
 
                 for (int i = 0; i < chars.Length; i++)
                 {
