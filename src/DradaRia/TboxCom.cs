@@ -253,11 +253,10 @@ namespace DradaRia
                 // portCb.SelectedItem.ToString() is /dev/ttyUSB03 and SerialPort.open doesn't make anything, because it reads the last char.
                 if (portName.Length > 4)
                 {
-                    char[] portChars = portName.ToCharArray();
                     // Strips one trailing non-digit only from names longer than 4 characters. For
                     // example "COM12" is kept as it is, while a name ending in a letter loses that
                     // letter.
-                    if ((portChars[portName.Length - 1] > '9') || (portChars[portName.Length - 1] < '0'))
+                    if ((portName[portName.Length - 1] > '9') || (portName[portName.Length - 1] < '0'))
                     {
                         portName = (portName.Substring(0, portName.Length - 1));
 
@@ -831,18 +830,10 @@ namespace DradaRia
 
 
                         case COM_ALVATEC_MSGID_NEW_TIME:
-                            {
-                                TimeStamp time = new TimeStamp(frame);
-
-                                NewTimeStampReceived(time);
-                            }
+                            NewTimeStampReceived(new TimeStamp(frame));
                             break;
                         case COM_ALVATEC_MSGID_TIME_TICK_OUT:
-                            {
-                                TimeStamp time = new TimeStamp(frame);
-
-                                NewTimeTickReceived(time);
-                            }
+                            NewTimeTickReceived(new TimeStamp(frame));
                             break;
 
                     }
@@ -1417,20 +1408,19 @@ namespace DradaRia
             // characters give a length of 35.
             if (text.Length <= 32)
             {
-                char[] chars = text.ToCharArray();
                 Frame frame = new Frame();
 
                 frame.Data[0] = COM_ALVATEC_MSGID_PRINT_TEXT;
 
                 frame.Data[1] = 0x00;
 
-                for (int i = 0; i < chars.Length; i++)
+                for (int i = 0; i < text.Length; i++)
                 {
-                    frame.Data[i + 2] = (byte)chars[i];
+                    frame.Data[i + 2] = (byte)text[i];
                 }
 
-                frame.Data[chars.Length + 2] = 0;
-                frame.Length = (byte)(chars.Length + 3);
+                frame.Data[text.Length + 2] = 0;
+                frame.Length = (byte)(text.Length + 3);
                 frame.Header[1] = COM_ALVATEC_SIGNAL_NO_ACK_REQ;
                 tBoxUart.addFrameToTheSendingQueue(frame);
             }
@@ -1443,7 +1433,6 @@ namespace DradaRia
             // "ABC" gives a frame length of 9.
             if (text.Length <= 8)
             {
-                char[] chars = text.ToCharArray();
                 Frame frame = new Frame();
 
                 frame.Data[0] = COM_ALVATEC_MSGID_DISPLAY_RADIO_TEXT;
@@ -1452,13 +1441,13 @@ namespace DradaRia
                 frame.Data[2] = 0x01;
                 frame.Data[3] = 0x01;
                 frame.Data[4] = 0x03;
-                frame.Data[5] = (byte)chars.Length;
-                for (int i = 0; i < chars.Length; i++)
+                frame.Data[5] = (byte)text.Length;
+                for (int i = 0; i < text.Length; i++)
                 {
-                    frame.Data[i + 6] = (byte)chars[i];
+                    frame.Data[i + 6] = (byte)text[i];
                 }
 
-                frame.Length = (byte)(chars.Length + 6);
+                frame.Length = (byte)(text.Length + 6);
                 frame.Header[1] = COM_ALVATEC_SIGNAL_NO_ACK_REQ;
                 tBoxUart.addFrameToTheSendingQueue(frame);
             }
