@@ -74,7 +74,7 @@ namespace DradaRia.Tests
             using (Form1 form = Show(bench))
             {
                 TextBox text = Find<TextBox>(form, "txtPrint");
-                Button print = Find<Button>(form, "button1");
+                Button print = Find<Button>(form, "cmdPrint");
                 Frame frame = Sent(bench, 13, () =>
                 {
                     text.Text = new string('x', 33);
@@ -108,9 +108,9 @@ namespace DradaRia.Tests
             using (Bench bench = new Bench())
             using (Form1 form = Show(bench))
             {
-                Find<Button>(form, "button2").PerformClick();
+                Find<Button>(form, "cmdDisableAllInputs").PerformClick();
                 AssertHolds(bench, 46, 0x0F, 0x0F);
-                Find<Button>(form, "button3").PerformClick();
+                Find<Button>(form, "cmdEnableAllInputs").PerformClick();
                 AssertHolds(bench, 46, 0, 0);
             }
         }
@@ -121,7 +121,7 @@ namespace DradaRia.Tests
             using (Bench bench = new Bench())
             using (Form1 form = Show(bench))
             {
-                CheckBox autoTiming = Find<CheckBox>(form, "ckhAutoTmEnabled");
+                CheckBox autoTiming = Find<CheckBox>(form, "chkAutoTmEnabled");
                 string[] enabledWithIt = { "grbAutoTmSettings", "grbAutoTmInputs", "grbAutoTmLimits", "cmdSaveAutoTm" };
                 Assert.All(enabledWithIt, name => Assert.False(Find<Control>(form, name).Enabled));
 
@@ -147,7 +147,7 @@ namespace DradaRia.Tests
 
                 precision.SelectedIndex = 5;
                 Assert.Equal(5, precision2.SelectedIndex);
-                Find<CheckBox>(form, "ckhAutoTmEnabled").Checked = true;
+                Find<CheckBox>(form, "chkAutoTmEnabled").Checked = true;
                 precision2.SelectedIndex = 4;
                 Assert.Equal(3, precision.SelectedIndex);
                 Assert.Equal(3, precision2.SelectedIndex);
@@ -216,7 +216,7 @@ namespace DradaRia.Tests
 
                 using (Form1 form = Show(bench))
                 {
-                    Assert.True(Find<CheckBox>(form, "ckhAutoTmEnabled").Checked);
+                    Assert.True(Find<CheckBox>(form, "chkAutoTmEnabled").Checked);
                     Assert.Equal(6, Find<ComboBox>(form, "cmbRadioGroup").SelectedIndex);
                     Assert.True(Find<CheckBox>(form, "chkRadioSwitchLocked").Checked);
                     Assert.DoesNotContain(bench.box.received, frame => frame.Data[0] == 2);

@@ -10,10 +10,10 @@ namespace BrasaLin
             this.flowLayoutPanel1 = new System.Windows.Forms.FlowLayoutPanel();
             this.label1 = new System.Windows.Forms.Label();
             this.txtPrint = new System.Windows.Forms.TextBox();
-            this.button1 = new System.Windows.Forms.Button();
+            this.cmdPrint = new System.Windows.Forms.Button();
             this.chkPrinter = new System.Windows.Forms.CheckBox();
-            this.button2 = new System.Windows.Forms.Button();
-            this.button3 = new System.Windows.Forms.Button();
+            this.cmdDisableAllInputs = new System.Windows.Forms.Button();
+            this.cmdEnableAllInputs = new System.Windows.Forms.Button();
             this.label2 = new System.Windows.Forms.Label();
             this.cmbRs232AuxEventProtocol = new System.Windows.Forms.ComboBox();
             this.label3 = new System.Windows.Forms.Label();
@@ -22,7 +22,7 @@ namespace BrasaLin
             this.cmbTimePrecision = new System.Windows.Forms.ComboBox();
             this.label5 = new System.Windows.Forms.Label();
             this.cmbTimePrecision2 = new System.Windows.Forms.ComboBox();
-            this.ckhAutoTmEnabled = new System.Windows.Forms.CheckBox();
+            this.chkAutoTmEnabled = new System.Windows.Forms.CheckBox();
             this.grbAutoTmSettings = new System.Windows.Forms.GroupBox();
             this.grbAutoTmInputs = new System.Windows.Forms.GroupBox();
             this.grbAutoTmLimits = new System.Windows.Forms.GroupBox();
@@ -46,10 +46,10 @@ namespace BrasaLin
             this.flowLayoutPanel1.Name = "flowLayoutPanel1";
             this.flowLayoutPanel1.Controls.Add(this.label1);
             this.flowLayoutPanel1.Controls.Add(this.txtPrint);
-            this.flowLayoutPanel1.Controls.Add(this.button1);
+            this.flowLayoutPanel1.Controls.Add(this.cmdPrint);
             this.flowLayoutPanel1.Controls.Add(this.chkPrinter);
-            this.flowLayoutPanel1.Controls.Add(this.button2);
-            this.flowLayoutPanel1.Controls.Add(this.button3);
+            this.flowLayoutPanel1.Controls.Add(this.cmdDisableAllInputs);
+            this.flowLayoutPanel1.Controls.Add(this.cmdEnableAllInputs);
             this.flowLayoutPanel1.Controls.Add(this.label2);
             this.flowLayoutPanel1.Controls.Add(this.cmbRs232AuxEventProtocol);
             this.flowLayoutPanel1.Controls.Add(this.label3);
@@ -58,7 +58,7 @@ namespace BrasaLin
             this.flowLayoutPanel1.Controls.Add(this.cmbTimePrecision);
             this.flowLayoutPanel1.Controls.Add(this.label5);
             this.flowLayoutPanel1.Controls.Add(this.cmbTimePrecision2);
-            this.flowLayoutPanel1.Controls.Add(this.ckhAutoTmEnabled);
+            this.flowLayoutPanel1.Controls.Add(this.chkAutoTmEnabled);
             this.flowLayoutPanel1.Controls.Add(this.grbAutoTmSettings);
             this.flowLayoutPanel1.Controls.Add(this.grbAutoTmInputs);
             this.flowLayoutPanel1.Controls.Add(this.grbAutoTmLimits);
@@ -79,12 +79,12 @@ namespace BrasaLin
             // 
             this.txtPrint.Name = "txtPrint";
             // 
-            // button1
+            // cmdPrint
             // 
-            this.button1.AutoSize = true;
-            this.button1.Name = "button1";
-            this.button1.Text = "Print";
-            this.button1.Click += new System.EventHandler(this.button1_Click);
+            this.cmdPrint.AutoSize = true;
+            this.cmdPrint.Name = "cmdPrint";
+            this.cmdPrint.Text = "Print";
+            this.cmdPrint.Click += new System.EventHandler(this.cmdPrint_Click);
             // 
             // chkPrinter
             // 
@@ -93,19 +93,19 @@ namespace BrasaLin
             this.chkPrinter.Text = "Printer";
             this.chkPrinter.CheckedChanged += new System.EventHandler(this.chkPrinter_CheckedChanged);
             // 
-            // button2
+            // cmdDisableAllInputs
             // 
-            this.button2.AutoSize = true;
-            this.button2.Name = "button2";
-            this.button2.Text = "Disable all inputs";
-            this.button2.Click += new System.EventHandler(this.button2_Click);
+            this.cmdDisableAllInputs.AutoSize = true;
+            this.cmdDisableAllInputs.Name = "cmdDisableAllInputs";
+            this.cmdDisableAllInputs.Text = "Disable all inputs";
+            this.cmdDisableAllInputs.Click += new System.EventHandler(this.cmdDisableAllInputs_Click);
             // 
-            // button3
+            // cmdEnableAllInputs
             // 
-            this.button3.AutoSize = true;
-            this.button3.Name = "button3";
-            this.button3.Text = "Enable all inputs";
-            this.button3.Click += new System.EventHandler(this.button3_Click);
+            this.cmdEnableAllInputs.AutoSize = true;
+            this.cmdEnableAllInputs.Name = "cmdEnableAllInputs";
+            this.cmdEnableAllInputs.Text = "Enable all inputs";
+            this.cmdEnableAllInputs.Click += new System.EventHandler(this.cmdEnableAllInputs_Click);
             // 
             // label2
             // 
@@ -158,12 +158,12 @@ namespace BrasaLin
             this.cmbTimePrecision2.Name = "cmbTimePrecision2";
             this.cmbTimePrecision2.SelectedIndexChanged += new System.EventHandler(this.cmbTimePrecision2_SelectedIndexChanged);
             // 
-            // ckhAutoTmEnabled
+            // chkAutoTmEnabled
             // 
-            this.ckhAutoTmEnabled.AutoSize = true;
-            this.ckhAutoTmEnabled.Name = "ckhAutoTmEnabled";
-            this.ckhAutoTmEnabled.Text = "Auto timing";
-            this.ckhAutoTmEnabled.CheckedChanged += new System.EventHandler(this.ckhAutoTmEnabled_CheckedChanged);
+            this.chkAutoTmEnabled.AutoSize = true;
+            this.chkAutoTmEnabled.Name = "chkAutoTmEnabled";
+            this.chkAutoTmEnabled.Text = "Auto timing";
+            this.chkAutoTmEnabled.CheckedChanged += new System.EventHandler(this.chkAutoTmEnabled_CheckedChanged);
             // 
             // grbAutoTmSettings
             // 
@@ -264,10 +264,10 @@ namespace BrasaLin
         private System.Windows.Forms.FlowLayoutPanel flowLayoutPanel1;
         private System.Windows.Forms.Label label1;
         private System.Windows.Forms.TextBox txtPrint;
-        private System.Windows.Forms.Button button1;
+        private System.Windows.Forms.Button cmdPrint;
         private System.Windows.Forms.CheckBox chkPrinter;
-        private System.Windows.Forms.Button button2;
-        private System.Windows.Forms.Button button3;
+        private System.Windows.Forms.Button cmdDisableAllInputs;
+        private System.Windows.Forms.Button cmdEnableAllInputs;
         private System.Windows.Forms.Label label2;
         private System.Windows.Forms.ComboBox cmbRs232AuxEventProtocol;
         private System.Windows.Forms.Label label3;
@@ -276,7 +276,7 @@ namespace BrasaLin
         private System.Windows.Forms.ComboBox cmbTimePrecision;
         private System.Windows.Forms.Label label5;
         private System.Windows.Forms.ComboBox cmbTimePrecision2;
-        private System.Windows.Forms.CheckBox ckhAutoTmEnabled;
+        private System.Windows.Forms.CheckBox chkAutoTmEnabled;
         private System.Windows.Forms.GroupBox grbAutoTmSettings;
         private System.Windows.Forms.GroupBox grbAutoTmInputs;
         private System.Windows.Forms.GroupBox grbAutoTmLimits;

@@ -59,7 +59,7 @@ namespace BrasaLin
             switch (parameter)
             {
                 case TboxParameters.AutoTmCtrl:
-                    ckhAutoTmEnabled.Checked = (tBox.paramAutoTmCtrl == 1);
+                    chkAutoTmEnabled.Checked = (tBox.paramAutoTmCtrl == 1);
                     break;
                 case TboxParameters.RadioChn:
                     cmbRadioGroup.SelectedIndex = tBox.paramRadioChn;
@@ -71,7 +71,7 @@ namespace BrasaLin
             refreshing = false;
         }
 
-        private void button1_Click(object sender, EventArgs e)
+        private void cmdPrint_Click(object sender, EventArgs e)
         {
             tBox.printLine(txtPrint.Text);
         }
@@ -81,12 +81,12 @@ namespace BrasaLin
             tBox.setPrinterCtrl(this.chkPrinter.Checked);
         }
 
-        private void button2_Click(object sender, EventArgs e)
+        private void cmdDisableAllInputs_Click(object sender, EventArgs e)
         {
             tBox.disableAllInputs();
         }
 
-        private void button3_Click(object sender, EventArgs e)
+        private void cmdEnableAllInputs_Click(object sender, EventArgs e)
         {
             tBox.enableAllInputs();
         }
@@ -121,34 +121,34 @@ namespace BrasaLin
             }
         }
 
-        private void ckhAutoTmEnabled_CheckedChanged(object sender, EventArgs e)
+        private void chkAutoTmEnabled_CheckedChanged(object sender, EventArgs e)
         {
             // While refreshing, the checkbox only mirrors the device state, so nothing is sent
             // back; the group and colour updates below still run so the form matches.
             if( refreshing == false )
             {
                 // Bit 0x80 turns automatic timing on, 0x00 turns it off.
-                if( ckhAutoTmEnabled.Checked )
+                if( chkAutoTmEnabled.Checked )
                     tBox.setAutoTmCtrl( 0x80 ); 
                 else
                     tBox.setAutoTmCtrl( 0x00 ); 
             }                               
-            grbAutoTmLimits.Enabled = ckhAutoTmEnabled.Checked;
-            grbAutoTmInputs.Enabled = ckhAutoTmEnabled.Checked;
-            grbAutoTmSettings.Enabled = ckhAutoTmEnabled.Checked;
-            cmdSaveAutoTm.Enabled = ckhAutoTmEnabled.Checked;
+            grbAutoTmLimits.Enabled = chkAutoTmEnabled.Checked;
+            grbAutoTmInputs.Enabled = chkAutoTmEnabled.Checked;
+            grbAutoTmSettings.Enabled = chkAutoTmEnabled.Checked;
+            cmdSaveAutoTm.Enabled = chkAutoTmEnabled.Checked;
 
-            if( ckhAutoTmEnabled.Checked )
-                ckhAutoTmEnabled.ForeColor = Color.Red;
+            if( chkAutoTmEnabled.Checked )
+                chkAutoTmEnabled.ForeColor = Color.Red;
             else
-                ckhAutoTmEnabled.ForeColor = Color.Black;
+                chkAutoTmEnabled.ForeColor = Color.Black;
         }
                                  
         private void cmbTimePrecision_SelectedIndexChanged(object sender, EventArgs e)
         {
             // With automatic timing on, precision is capped at index 3; the capped value then
             // flows to the second combo.
-            if( ( cmbTimePrecision.SelectedIndex > 3 ) && ( this.ckhAutoTmEnabled.Checked == true ) )
+            if( ( cmbTimePrecision.SelectedIndex > 3 ) && ( this.chkAutoTmEnabled.Checked == true ) )
             {
                 cmbTimePrecision.SelectedIndex = 3;
             }
